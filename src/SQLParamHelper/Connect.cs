@@ -33,7 +33,7 @@ namespace SQLParamHelper
 				// No context GUIDs are given, so the command carries no UI context restrictions.
 				object []contextGUIDS = new object[] { };
 				Commands commands = applicationObject.Commands;
-				Microsoft.Office.Core._CommandBars commandBars = applicationObject.CommandBars;
+				Microsoft.Office.Core._CommandBars commandBars = (Microsoft.Office.Core._CommandBars)applicationObject.CommandBars;
 				// Any failure here, such as the command already being registered or the Tools bar
 				// not being found, is swallowed so that loading the add-in still succeeds.
 				try
@@ -44,7 +44,7 @@ namespace SQLParamHelper
 					//Add a control for the command to the tools menu:
 					Microsoft.Office.Core.CommandBar toolsMenu = commandBars["Tools"];
 					// Position 1 places the control at the top of the Tools menu.
-					Microsoft.Office.Core.CommandBarControl commandControl = command.AddControl(toolsMenu, 1);
+					Microsoft.Office.Core.CommandBarControl commandControl = (Microsoft.Office.Core.CommandBarControl)command.AddControl(toolsMenu, 1);
 				}
 				catch(System.Exception)
 				{
@@ -130,7 +130,7 @@ namespace SQLParamHelper
 					// Without an open solution the dialog is not shown, and an error message box
 					// appears instead.
 					if (applicationObject.Solution.IsOpen)
-						dlgMain.ShowDialog();
+						dlgMain.ShowDialog(objWinWrapper);
 					else
 						System.Windows.Forms.MessageBox.Show("Solution/Project is not open", "SQL Parameter Builder by zallalor.example", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 					
