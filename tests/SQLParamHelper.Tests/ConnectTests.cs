@@ -52,10 +52,11 @@ public class ConnectTests
 		Drive(() => ((ToolStripItem)ide.hshCommands[Command]).PerformClick(), builder =>
 		{
 			var build = builder.Controls.OfType<Button>().Single();
-			builder.Controls.OfType<TextBox>().Single().Text = " ";
+			var statement = builder.Controls.OfType<TextBox>().Single();
+			statement.Text = " ";
 			build.PerformClick();
 			afterBlank = builder.DialogResult + ide.txtDocument.Text; // still open, nothing inserted
-			builder.Controls.OfType<TextBox>().Single().Text = sql;
+			statement.Text = sql;
 			build.PerformClick();
 			afterBuild = builder.DialogResult + " " + (builder.Owner == ide);
 			builder.Close();
