@@ -100,7 +100,7 @@ namespace SQLParamHelper
 				{
 					// The command is reported as supported and enabled whether or not a solution
 					// is open; Exec checks for a solution instead.
-					status = (vsCommandStatus)vsCommandStatus.vsCommandStatusEnabled + (int)vsCommandStatus.vsCommandStatusSupported;
+					status = vsCommandStatus.vsCommandStatusEnabled + (int)vsCommandStatus.vsCommandStatusSupported;
 				}
 			}
 		}
