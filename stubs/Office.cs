@@ -10,8 +10,4 @@ namespace Microsoft.Office.Core
 	public interface CommandBar
 	{
 	}
-
-	public interface CommandBarControl
-	{
-	}
 }

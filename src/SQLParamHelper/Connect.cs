@@ -44,7 +44,7 @@ namespace SQLParamHelper
 					//Add a control for the command to the tools menu:
 					Microsoft.Office.Core.CommandBar toolsMenu = commandBars["Tools"];
 					// Position 1 places the control at the top of the Tools menu.
-					Microsoft.Office.Core.CommandBarControl commandControl = (Microsoft.Office.Core.CommandBarControl)command.AddControl(toolsMenu, 1);
+					command.AddControl(toolsMenu, 1);
 				}
 				catch(System.Exception)
 				{

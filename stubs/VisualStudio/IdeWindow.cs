@@ -100,7 +100,7 @@ namespace VisualStudio
 	}
 
 	/// <summary>A menu, which is a command bar, or a command's item: the Command and its control.</summary>
-	public class BarItem : ToolStripMenuItem, CommandBar, CommandBarControl
+	public class BarItem : ToolStripMenuItem, CommandBar
 	{
 		/// <summary>The add-in that registered the command; null for a menu.</summary>
 		public AddIn AddIn;
