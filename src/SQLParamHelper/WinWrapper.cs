@@ -15,9 +15,7 @@ namespace SQLParamHelper
 			get
 			{
 				// The handle is read on each access, so applicationObject must be set first.
-				IntPtr ParentHwnd = applicationObject.MainWindow.HWnd; // Visual Studio 's window handl
-	
-				return ParentHwnd;
+				return applicationObject.MainWindow.HWnd; // Visual Studio 's window handl
 			}
 		}
 	}
